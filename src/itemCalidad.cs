@@ -19,13 +19,14 @@ public class itemCalidad : MonoBehaviour
         videoFlavorID = flavorID;
         GetComponent<Toggle>().group = SelecCalidad.GetComponent<ToggleGroup>();
         este.SetActive(true);
+        GetComponent<Toggle>().isOn = estaSeleccionado;
         if (estaSeleccionado)
         {
             // The preselected option writes its flavor directly, because the listener is attached
-            // after isOn is set.
+            // after isOn is set, and after turning it on has made the previous video's option, not
+            // yet destroyed, report its own flavor as it turned off.
             control.videoFlavorID = videoFlavorID;
         }
-        GetComponent<Toggle>().isOn = estaSeleccionado;
         // Listener fires on both select and deselect and stores the flavor either way. Since the
         // deselected toggle reports first, the selected one's write is the last.
         GetComponent<Toggle>().onValueChanged.AddListener(delegate
