@@ -72,9 +72,11 @@ public class Escena
         Boton("btnVolverCanvas", MenuCanvas, "Volver", control.btnVolverClick).SetActive(false);
         Nuevo("panelRotacion", MenuCanvas, false).AddComponent<Image>();
 
-        var camara = Nuevo("Camara", null);
-        camara.AddComponent<MouseLook>();
-        Nuevo("VideoCamara", camara).AddComponent<VRfullscreen>();
+        // Dragging turns the mount; the gyroscope turns the camera on it.
+        var soporte = Nuevo("Soporte", null);
+        soporte.AddComponent<MouseLook>();
+        var camara = Nuevo("VideoCamara", soporte);
+        camara.AddComponent<VRfullscreen>();
         var esferaVideo = Nuevo("VideoEsfera", null, false);
         control.video = esferaVideo.AddComponent<UniversalMediaPlayer>();
         var esferaImagen = Nuevo("ImagenEsfera", null, false);

@@ -443,6 +443,7 @@ public class controlEscenas : MonoBehaviour
                 MarcoCanvasH.SetActive(true);
                 MarcoCanvasV.SetActive(false);
                 LectorQR.SetActive(true);
+                LectorQR.GetComponent<lectorQRCode>().enabled = true;
                 BtnVolverH.SetActive(true);
                 BtnVolver.SetActive(false);
                 areaRenderQR.SetActive(true);

@@ -1,0 +1,32 @@
+using Xunit;
+
+public class ImagenPrueba
+{
+    [Fact]
+    public void AbreLaPanoramicaEnPantalla()
+    {
+        var pantalla = new Consola().Ordenes("tocar Galería", "tocar Plaza de la Paz");
+        Assert.Contains("ImagenEsfera: textura 512x256", pantalla);
+        Assert.DoesNotContain("VideoEsfera", pantalla);
+        Assert.DoesNotContain("subtitulo", pantalla);
+        Assert.Contains("btnVolverCanvas: botón", pantalla);
+        Assert.Contains("cámara: (0, 0, 0)", pantalla);
+    }
+
+    [Fact]
+    public void UnaPanoramicaQueFallaDejaLaPantallaDeCarga()
+    {
+        var pantalla = new Consola().Ordenes("tocar Galería", "tocar Castillo de Salgar");
+        Assert.Contains("subtitulo: \"Cargando Imagen...\"", pantalla);
+        Assert.Contains("Cargador: imagen", pantalla);
+    }
+
+    [Fact]
+    public void EnCardboardOcultaVolverYCargaElVisor()
+    {
+        var consola = new Consola();
+        var pantalla = consola.Ordenes("tocar Cardboard", "tocar Galería", "tocar Malecón del Río", "esperar 0.1");
+        Assert.Contains("ImagenEsfera: textura 256x128", pantalla);
+        Ayuda.EnCardboard(consola, pantalla);
+    }
+}
