@@ -79,7 +79,11 @@ public class Consola
     void Tocar(string x)
     {
         var objeto = Buscar(x, g => g.GetComponent<Selectable>() is Button || g.GetComponent<Selectable>() is Toggle);
-        if (objeto == null) return;
+        if (objeto == null)
+        {
+            Console.WriteLine("No hay botón ni casilla «" + x + "» en la pantalla");
+            return;
+        }
         foreach (var campo in escena.raices.SelectMany(r => r.GetComponentsInChildren<InputField>())) campo.DeactivateInputField();
         var boton = objeto.GetComponent<Button>();
         var toggle = objeto.GetComponent<Toggle>();
