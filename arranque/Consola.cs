@@ -78,7 +78,7 @@ public class Consola
     /// <summary>Taps the active button or toggle named X or showing the text X; a greyed one does nothing.</summary>
     void Tocar(string x)
     {
-        var objeto = Buscar(x, g => g.GetComponent<Selectable>() is Button || g.GetComponent<Selectable>() is Toggle);
+        var objeto = Buscar(x, g => g.GetComponent<Button>() != null || g.GetComponent<Toggle>() != null);
         if (objeto == null)
         {
             Console.WriteLine("No hay botón ni casilla «" + x + "» en la pantalla");

@@ -15,6 +15,14 @@ static class Ayuda
     /// <summary>The names listed in the gallery, in order.</summary>
     public static string[] Listados(string pantalla) => Regex.Matches(pantalla, "texto: \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
 
+    /// <summary>The scene on screen: menus hidden, the back button shown, the camera facing forward.</summary>
+    public static void EnPantalla(string pantalla)
+    {
+        Assert.DoesNotContain("subtitulo", pantalla);
+        Assert.Contains("btnVolverCanvas: botón", pantalla);
+        Assert.Contains("cámara: (0, 0, 0)", pantalla);
+    }
+
     /// <summary>
     /// The scene in the headset: no back button, VRfullscreen off, "Cardboard" loaded; the back key
     /// loads "None" and returns to the gallery.

@@ -8,9 +8,7 @@ public class ImagenPrueba
         var pantalla = new Consola().Ordenes("tocar Galería", "tocar Plaza de la Paz");
         Assert.Contains("ImagenEsfera: textura 512x256", pantalla);
         Assert.DoesNotContain("VideoEsfera", pantalla);
-        Assert.DoesNotContain("subtitulo", pantalla);
-        Assert.Contains("btnVolverCanvas: botón", pantalla);
-        Assert.Contains("cámara: (0, 0, 0)", pantalla);
+        Ayuda.EnPantalla(pantalla);
     }
 
     [Fact]

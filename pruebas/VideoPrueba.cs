@@ -22,9 +22,7 @@ public class VideoPrueba
         Assert.Contains("video http://videoserver.example/p/102/sp/10200/serveFlavor/entryId/0_carnaval/format/url/flavorId/0_720p/video.mp4 (preparado)", carga);
         var escena = consola.Ejecutar("esperar 0");
         Assert.Contains("/flavorId/0_720p/video.mp4 (reproduciendo)", escena);
-        Assert.DoesNotContain("subtitulo", escena);
-        Assert.Contains("btnVolverCanvas: botón", escena);
-        Assert.Contains("cámara: (0, 0, 0)", escena);
+        Ayuda.EnPantalla(escena);
     }
 
     [Fact]
