@@ -99,7 +99,8 @@ public class Consola
         g.GetComponentsInChildren<Text>().Select(t => t.text).Concat(g.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text)).ToArray();
 
     /// <summary>
-    /// Each active object that shows something, the sphere in view, the XR device and the camera's rotation.
+    /// Each active object that shows something, the sphere in view, the XR device, the camera's
+    /// rotation and whether the rear camera is on.
     /// </summary>
     public string Pantalla()
     {
@@ -109,6 +110,7 @@ public class Consola
         static int Grados(float a) => (int)Math.Round(a > 180 ? a - 360 : a);
         texto.Append($"[XR: {(XRSettings.loadedDeviceName == "" ? "ninguno" : XRSettings.loadedDeviceName)}{(XRSettings.enabled ? " (activo)" : "")}");
         texto.Append($" | cámara: ({Grados(giro.x)}, {Grados(giro.y)}, {Grados(giro.z)})");
+        if (new[] { "areaRenderQR", "areaRenderQRH" }.Any(n => escena[n].GetComponent<RawImage>().texture is WebCamTexture c && c.isPlaying)) texto.Append(" | cámara trasera encendida");
         texto.Append($" | {(Input.deviceOrientation == DeviceOrientation.LandscapeLeft ? "horizontal" : "vertical")}");
         texto.AppendLine(Screen.sleepTimeout == SleepTimeout.NeverSleep ? " | pantalla siempre encendida]" : "]");
         return texto.ToString();

@@ -58,11 +58,17 @@ public class GaleriaPrueba
     [Fact]
     public void SinElCatalogoLaGaleriaQuedaVaciaYElProgramaSigue()
     {
+        var catalogo = Escena.Catalogo;
         Environment.SetEnvironmentVariable("CATALOGO", "http://127.0.0.1:9/");
         try
         {
             var consola = new Consola();
             Assert.Empty(Ayuda.Listados(consola.Ejecutar("tocar Galería")));
+            // Once the catalogue answers again, a search loads it.
+            var lista = consola.escena["ListaVideos"].GetComponent<listaVideos>();
+            lista.jsonVideosURL = catalogo + "videos.json";
+            lista.jsonImagenesURL = catalogo + "imagenes.json";
+            Assert.Equal(nombres, Ayuda.Listados(consola.Ejecutar("tocar Buscar")));
             Assert.Contains("\"Menu Principal\"", consola.Ejecutar("atras"));
         }
         finally

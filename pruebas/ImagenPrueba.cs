@@ -5,10 +5,16 @@ public class ImagenPrueba
     [Fact]
     public void AbreLaPanoramicaEnPantalla()
     {
-        var pantalla = new Consola().Ordenes("tocar Galería", "tocar Plaza de la Paz");
+        var consola = new Consola();
+        var pantalla = consola.Ordenes("tocar Galería", "tocar Plaza de la Paz");
         Assert.Contains("ImagenEsfera: textura 512x256", pantalla);
         Assert.DoesNotContain("VideoEsfera", pantalla);
         Ayuda.EnPantalla(pantalla);
+        // The next panorama's texture takes the place of this one, which is destroyed.
+        var material = consola.escena["ImagenEsfera"].GetComponent<UnityEngine.Renderer>().material;
+        var primera = material.mainTexture;
+        Assert.Contains("ImagenEsfera: textura 256x128", consola.Ordenes("atras", "tocar Malecón del Río"));
+        Assert.False(primera);
     }
 
     [Fact]

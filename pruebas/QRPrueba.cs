@@ -6,8 +6,14 @@ public class QRPrueba
     public void UnCodigoDeVideoLlevaASuPantallaDeCalidad()
     {
         var consola = new Consola();
-        Assert.Contains("subtitulo: \"Lector Código QR\"", consola.Ejecutar("tocar Lector QR"));
-        var pantalla = consola.Ejecutar("camara " + Ayuda.QR("baq360:video:0_carnaval"));
+        var pantalla = consola.Ejecutar("tocar Lector QR");
+        Assert.Contains("subtitulo: \"Lector Código QR\"", pantalla);
+        // The rear camera is on only while the reader is.
+        Assert.Contains("cámara trasera encendida", pantalla);
+        Assert.DoesNotContain("cámara trasera encendida", consola.Ejecutar("atras"));
+        Assert.Contains("cámara trasera encendida", consola.Ejecutar("tocar Lector QR"));
+        pantalla = consola.Ejecutar("camara " + Ayuda.QR("baq360:video:0_carnaval"));
+        Assert.DoesNotContain("cámara trasera encendida", pantalla);
         Assert.Contains("subtitulo: \"Seleccione calidad del video\"", pantalla);
         Assert.Contains("titulo: \"Carnaval de Barranquilla 360\"", pantalla);
         Assert.Contains("miniatura: imagen 64x36", pantalla);

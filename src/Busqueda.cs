@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Search field. The search button greys BtnBuscar and starts its own list's search with the
-/// field's text; listaVideos makes the button usable again once both feeds have loaded.
+/// field's text; listaVideos makes the button usable again once both feeds have loaded or one fails.
 /// </summary>
 public class Busqueda : MonoBehaviour
 {

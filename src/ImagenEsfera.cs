@@ -30,6 +30,9 @@ public class ImagenEsfera : MonoBehaviour
         }
         else
         {
+            // The previous panorama's texture is let go so textures don't pile up.
+            if (imagenTextura != null)
+                Destroy(imagenTextura);
             imagenTextura = ((DownloadHandlerTexture)www.downloadHandler).texture;
             GetComponent<Renderer>().material.mainTexture = imagenTextura;
             //cardboard
@@ -47,6 +50,7 @@ public class ImagenEsfera : MonoBehaviour
             // The scene is entered only after the texture is set, so no blank sphere is shown.
             controlEscenas.GetComponent<controlEscenas>().irAVideoEscena(false);
         }
+        www.Dispose();
     }
     /// <summary>
     /// XRSettings.enabled is set one frame after LoadDeviceByName because the device finishes

@@ -213,9 +213,9 @@ public class controlEscenas : MonoBehaviour
             }
             else
             {
-                UsoRedmensajeH.SetActive(false);
+                UsoRedmensajeH.SetActive(true);
             }
-            StartCoroutine(pausaMensajeRed(4, UsoRedmensaje));
+            StartCoroutine(pausaMensajeRed(4, esOrientacionH ? UsoRedmensajeH : UsoRedmensaje));
             esArranqueApp = false;
         }
         MenuMarco.SetActive(true);
@@ -584,6 +584,7 @@ public class controlEscenas : MonoBehaviour
                 procesarImagenes(www.downloadHandler.text, QRcodeID);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -628,7 +629,8 @@ public class controlEscenas : MonoBehaviour
         if (_www.error == null)
         {
             // Pivot (0,0) is the bottom-left corner of the sprite.
-            videoSprite = Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0));
+            Texture2D miniatura = _www.texture;
+            videoSprite = Sprite.Create(miniatura, new Rect(0, 0, miniatura.width, miniatura.height), new Vector2(0, 0));
             VideoCarga.SetActive(false);
             VideoCargaH.SetActive(false);
             irAVideoCalidad();
@@ -637,5 +639,6 @@ public class controlEscenas : MonoBehaviour
         {
             Debug.Log("error leyendo imagen" + imgURL);
         }
+        _www.Dispose();
     }
 }

@@ -42,7 +42,9 @@ public class itemVideo : MonoBehaviour
         {
             // The downloaded thumbnail becomes the button background, and the child icon shows
             // whether the item is a video or an image.
-            GetComponent<Image>().sprite = (Sprite.Create(_www.texture, new Rect(0, 0, _www.texture.width, _www.texture.height), new Vector2(0, 0)));
+            // Each read of _www.texture makes a new texture, so it is read once.
+            Texture2D miniatura = _www.texture;
+            GetComponent<Image>().sprite = (Sprite.Create(miniatura, new Rect(0, 0, miniatura.width, miniatura.height), new Vector2(0, 0)));
             if (esVideo)
             {
                 imagen.sprite = Resources.Load<Sprite>("iconoVideo");
@@ -56,6 +58,7 @@ public class itemVideo : MonoBehaviour
         {
             Debug.Log("error leyendo imagen" + imgURL);
         }
+        _www.Dispose();
     }
 
     public void recibeClick(Video videoDatos)

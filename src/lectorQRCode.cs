@@ -48,7 +48,7 @@ public class lectorQRCode : MonoBehaviour
         // width and height.
         camAtras.requestedHeight = Screen.height;
         camAtras.requestedWidth = Screen.width;
-        if (camAtras != null)
+        if (WebCamTexture.devices.Length > 0)
         {
             camAtras.Play();
         }
@@ -59,12 +59,21 @@ public class lectorQRCode : MonoBehaviour
         }
     }
     /// <summary>
-    /// Each re-enable clears any pending error so scanning resumes at once.
+    /// Each re-enable clears any pending error so scanning resumes at once, and turns the camera
+    /// back on; leaving the reader turns it off.
     /// </summary>
     private void OnEnable()
     {
         QRMensaje.SetActive(false);
         suspenderLectura = false;
+        if (camAtras != null)
+            camAtras.Play();
+    }
+
+    private void OnDisable()
+    {
+        if (camAtras != null)
+            camAtras.Stop();
     }
 
     /// <summary>

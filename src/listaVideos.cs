@@ -36,8 +36,8 @@ public class listaVideos : MonoBehaviour
     /// </summary>
     int listaNumItems = 0;
     /// <summary>
-    /// Set before the video request and cleared only at the end of procesarImagenes, so only one
-    /// load chain runs at a time.
+    /// Set before the video request and cleared at the end of procesarImagenes or when a request
+    /// fails, so only one load chain runs at a time.
     /// </summary>
     public bool estaBuscando = false;
     public short pagMaxItems;
@@ -110,12 +110,14 @@ public class listaVideos : MonoBehaviour
         UnityWebRequest www = UnityWebRequest.Get(jsonURL);
         yield return www.SendWebRequest();
 
-        // On error nothing more happens. The image request is chained from procesarVideos, so a
-        // failed video request also skips the images.
+        // On error the chain ends and the search button is usable again. The image request is
+        // chained from procesarVideos, so a failed video request also skips the images.
         if (www.isNetworkError || www.isHttpError)
         {
             // Error
             Debug.Log(www.error);
+            estaBuscando = false;
+            BusqCampo.GetComponent<Busqueda>().BtnBuscar.GetComponent<Button>().interactable = true;
         }
         else
         {
@@ -124,6 +126,7 @@ public class listaVideos : MonoBehaviour
             else
                 procesarImagenes(www.downloadHandler.text);
         }
+        www.Dispose();
     }
 
     //=========================================================================
@@ -195,7 +198,8 @@ public class listaVideos : MonoBehaviour
         
         estaBuscando = false;
 
-        // The search button becomes usable again only here, after both lists have loaded.
+        // The search button becomes usable again here, after both lists have loaded, or in
+        // cargarDatos when a request fails.
         BusqCampo.GetComponent<Busqueda>().BtnBuscar.GetComponent<Button>().interactable = true;
     }
 

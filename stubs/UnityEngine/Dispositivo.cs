@@ -60,6 +60,9 @@ namespace UnityEngine
         public virtual int height { get; }
     }
 
+    /// <summary>The phone's one camera, the rear one.</summary>
+    public struct WebCamDevice { }
+
     /// <summary>
     /// The rear camera: it sees the picture file that the start's command names, or a blank frame.
     /// Not mirrored, not rotated.
@@ -75,7 +78,10 @@ namespace UnityEngine
         public bool videoVerticallyMirrored => false;
         public int videoRotationAngle => 0;
 
+        public static WebCamDevice[] devices => new WebCamDevice[1];
+
         public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
 
         static Texture2D Cuadro()
         {

@@ -53,7 +53,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: Start where due, Update, resumed coroutines, OnGUI, then that frame's Destroy
-        /// calls take effect.
+        /// calls take effect (a destroyed texture then counts as null).
         /// </summary>
         public static void Marco()
         {
@@ -81,6 +81,7 @@ namespace UnityEngine
                 g.transform.parent = null;
                 raices.Remove(g.transform);
             }
+            foreach (var o in porDestruir) o.destruido = true;
             porDestruir.Clear();
             Input.FinDeMarco();
         }

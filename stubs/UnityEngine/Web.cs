@@ -63,7 +63,7 @@ namespace UnityEngine
     }
 
     /// <summary>Downloads a picture; yieldable until done.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         readonly UnityWebRequest peticion;
         readonly AsyncOperation operacion;
@@ -76,14 +76,16 @@ namespace UnityEngine
 
         public bool isDone => operacion.isDone;
         public string error => peticion.error;
-        public Texture2D texture => ((DownloadHandlerTexture)peticion.downloadHandler).texture;
+        /// <summary>As in Unity, each read makes a new texture.</summary>
+        public Texture2D texture => Texture2D.Decodificar(peticion.downloadHandler.datos);
         internal override bool listo => isDone;
+        public void Dispose() => peticion.Dispose();
     }
 }
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient cliente = new HttpClient();
         public string url { get; private set; }
@@ -97,6 +99,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
         internal static UnityWebRequest Get(string uri, DownloadHandler handler) => new UnityWebRequest { url = uri, downloadHandler = handler };
+
+        /// <summary>Lets go of the downloaded bytes; a texture already taken from them stays.</summary>
+        public void Dispose() => downloadHandler.datos = null;
 
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { tarea = Motor.Pedir(Enviar()) };
 
