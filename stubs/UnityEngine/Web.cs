@@ -70,7 +70,7 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            peticion = UnityWebRequestTexture.GetTexture(url);
+            peticion = UnityWebRequest.Get(url);
             operacion = peticion.SendWebRequest();
         }
 
