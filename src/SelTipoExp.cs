@@ -24,6 +24,6 @@ public class SelTipoExp : MonoBehaviour
     {
         // Headset mode is set only for the cardboard button at index 0. Any other toggle clears
         // it.
-        controlEsc.GetComponent<controlEscenas>().esCardboard = (indice == 0) && esCardboard ? true : false;
+        controlEsc.GetComponent<controlEscenas>().esCardboard = (indice == 0) && esCardboard;
     }
 }

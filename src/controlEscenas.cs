@@ -193,9 +193,7 @@ public class controlEscenas : MonoBehaviour
         {
             tg = SelecTipoExpH.GetComponent<ToggleGroup>();
         }
-        // This array is replaced by the GetComponentsInChildren result on the next line.
-        Toggle[] Btns = new Toggle[1];
-        Btns = tg.GetComponentsInChildren<Toggle>();
+        Toggle[] Btns = tg.GetComponentsInChildren<Toggle>();
         Btns[0].SetIsOnWithoutNotify(esCardboard);
         Btns[1].SetIsOnWithoutNotify(!esCardboard);
     }

@@ -44,7 +44,7 @@ public class itemVideo : MonoBehaviour
             // whether the item is a video or an image.
             // Each read of _www.texture makes a new texture, so it is read once.
             Texture2D miniatura = _www.texture;
-            GetComponent<Image>().sprite = (Sprite.Create(miniatura, new Rect(0, 0, miniatura.width, miniatura.height), new Vector2(0, 0)));
+            GetComponent<Image>().sprite = Sprite.Create(miniatura, new Rect(0, 0, miniatura.width, miniatura.height), new Vector2(0, 0));
             if (esVideo)
             {
                 imagen.sprite = Resources.Load<Sprite>("iconoVideo");

@@ -83,7 +83,7 @@ public class lectorQRCode : MonoBehaviour
     {
         // Matches the view to the camera aspect and undoes the camera's mirroring and rotation so
         // the preview appears upright.
-        float valorH = (float)camAtras.width / (float)camAtras.height;
+        float valorH = (float)camAtras.width / camAtras.height;
         areaAjuste.aspectRatio = valorH;
         float valorV = camAtras.videoVerticallyMirrored ? -1f : 1f;
         areaRender.rectTransform.localScale = new Vector3(1f, valorV, 1f);
