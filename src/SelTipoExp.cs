@@ -16,11 +16,11 @@ public class SelTipoExp : MonoBehaviour
         // The toggle's new value is ignored. Every change, on or off, rewrites the mode.
         selecc.onValueChanged.AddListener((bool a) =>
         {
-            selecFlavor(esCardboard); //Actualiza el modo de visualización seleccionado
+            selecTipoExp(esCardboard); //Actualiza el modo de visualización seleccionado
         });
     }
 
-    private void selecFlavor(bool esCardboard)
+    private void selecTipoExp(bool esCardboard)
     {
         // Headset mode is set only for the cardboard button at index 0. Any other toggle clears
         // it.

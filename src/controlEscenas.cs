@@ -586,12 +586,11 @@ public class controlEscenas : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name, _url holds the JSON text. Only the first matching id is used; with no
-    /// match nothing happens.
+    /// Only the first matching id is used; with no match nothing happens.
     /// </summary>
-    private void procesarVideos(string _url,  string QRcodeID)
+    private void procesarVideos(string _json,  string QRcodeID)
     {
-        jsonDatos jdatos = JsonUtility.FromJson<jsonDatos>(_url);
+        jsonDatos jdatos = JsonUtility.FromJson<jsonDatos>(_json);
         foreach (Video i in jdatos.videolist)
         {
             if (i.id == QRcodeID)
@@ -605,9 +604,9 @@ public class controlEscenas : MonoBehaviour
             }
         }
     }
-    private void procesarImagenes(string _url, string QRcodeID)
+    private void procesarImagenes(string _json, string QRcodeID)
     {
-        jsonImagenes jdatos = JsonUtility.FromJson<jsonImagenes>(_url);
+        jsonImagenes jdatos = JsonUtility.FromJson<jsonImagenes>(_json);
         foreach (ImagenesWP i in jdatos.listimages)
         {
             if (i.id == QRcodeID)

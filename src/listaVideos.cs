@@ -132,10 +132,10 @@ public class listaVideos : MonoBehaviour
     //=========================================================================
     //                         Procesa Videos Kaltura
     //=========================================================================
-    private void procesarVideos(string _url)
+    private void procesarVideos(string _json)
     {
         // JsonUtility only fills serializable fields whose names match the JSON keys.
-        jsonDatos datos = JsonUtility.FromJson<jsonDatos>(_url);
+        jsonDatos datos = JsonUtility.FromJson<jsonDatos>(_json);
         // Records the term these results were actually filtered with.
         CadenaBusquedaAnterior = CadenaBusqueda;
 
@@ -170,9 +170,9 @@ public class listaVideos : MonoBehaviour
     //=========================================================================
     //                        Procesa Imagenes WP
     //=========================================================================
-    private void procesarImagenes(string _url)
+    private void procesarImagenes(string _json)
     {
-        jsonImagenes imagenesWP = JsonUtility.FromJson<jsonImagenes>(_url);
+        jsonImagenes imagenesWP = JsonUtility.FromJson<jsonImagenes>(_json);
 
         foreach (ImagenesWP item in imagenesWP.listimages)
         {
